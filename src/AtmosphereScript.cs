@@ -15,7 +15,7 @@ public class AtmosphereScript : MonoBehaviour
 
     void Start()
     {
-        nextSound = Random.Range(range_lower, range_upper);
+        nextSound = Time.time + Random.Range(range_lower, range_upper);
         emitter = GetComponent<StudioEventEmitter>(); 
     }
 

@@ -52,6 +52,9 @@ public class MonsterEven : MonoBehaviour
                 roar(timeElapsed);
             else if (timeElapsed < 4.5)
             {
+                // The first frame of the departure turns the push around, once.
+                if (!departed)
+                    departure();
                 // Spreads departureVelocity over 0.5 s, so the full amount is added by 4.5 s.
                 foreach (Rigidbody2D rb in physics.getRigidbodies())
                     rb.velocity += (velocityDirection * departureVelocity) * Time.deltaTime / 0.5f;
@@ -130,5 +133,6 @@ public class MonsterEven : MonoBehaviour
     void departure()
     {
         velocityDirection = -velocityDirection;
+        departed = true;
     }
 }
