@@ -16,6 +16,16 @@ public class GameTests
         return game;
     }
 
+    /// <summary>A game whose parts no longer wear, the regulator held at the given level.</summary>
+    private static Example GameWithRegulatorAt(float level)
+    {
+        Example game = Game("run 1");
+        foreach (Repairable part in game.parts)
+            part.decayRate = 0;
+        game.parts[2].repairLevel = level;
+        return game;
+    }
+
     [Fact]
     public void Fly_ThrustMovesTheBodyAndDiagonalsAreNotStronger()
     {
@@ -105,10 +115,7 @@ public class GameTests
     [Fact]
     public void Regulator_RefillsPressureScaledByItsLevel()
     {
-        Example game = Game("run 1");
-        foreach (Repairable part in game.parts)
-            part.decayRate = 0;
-        game.parts[2].repairLevel = 50;
+        Example game = GameWithRegulatorAt(50);
         game.room.pressure = 0.5f;
         game.Command("run 60");
         Assert.Equal(0.55, game.room.pressure, 0.002);
@@ -117,10 +124,7 @@ public class GameTests
     [Fact]
     public void Oxygen_DrainsFasterAsPressureFallsRefillsFromHalfAndSuffocationTakesHealth()
     {
-        Example game = Game("run 1");
-        foreach (Repairable part in game.parts)
-            part.decayRate = 0;
-        game.parts[2].repairLevel = 0;
+        Example game = GameWithRegulatorAt(0);
         foreach ((float pressure, float oxygen) in new[] { (0f, 90f), (0.36f, 82f), (1f, 100f) })
         {
             game.room.pressure = pressure;
