@@ -49,7 +49,12 @@ public class MonsterEven : MonoBehaviour
             if (timeElapsed > 0.25 && timeElapsed < 0.45)
                 rotationRate = Mathf.Sqrt(1 - 5 * (timeElapsed - 0.25f)) * collisionRotationRate;
             else if (timeElapsed < 4)
+            {
+                // The fall ends at 0, whatever rate the last frame before 0.45 s left.
+                if (timeElapsed >= 0.45)
+                    rotationRate = 0;
                 roar(timeElapsed);
+            }
             else if (timeElapsed < 4.5)
             {
                 // The first frame of the departure turns the push around, once.

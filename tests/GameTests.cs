@@ -174,10 +174,12 @@ public class GameTests
 
         game.Command("run 115");
         Assert.DoesNotContain("event:/Enemies/Alien", game.sounds);
+        float settled = game.ship.transform.eulerAngles.z;
         game.Command("run 10");
         Assert.Contains("event:/Enemies/Alien", game.sounds);
 
         game.Command("run 110");
+        Assert.Equal(settled, game.ship.transform.eulerAngles.z, 0.001);
         float before = game.body.velocity.x;
         game.Command("run 40");
         Assert.True(game.body.velocity.x - before < -5);
