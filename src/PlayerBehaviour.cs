@@ -111,12 +111,12 @@ public class PlayerBehaviour : MonoBehaviour
     /// </summary>
     void attemptRepair()
     {
-        Vector2 mousePos = (Vector2) Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane));
+        Vector2 mousePos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane));
         Repairable closestRepairable = null;
         float tempDistance, distance = -1;
         foreach ( Repairable repairable in repairableManager.getRepairables() )
         {
-            Vector2 rPos = (Vector2) repairable.transform.position;
+            Vector2 rPos = repairable.transform.position;
             tempDistance = (mousePos - rPos).magnitude;
             // A distance of -1 means none found yet, so the first repairable is always taken.
             if (tempDistance < distance || distance < 0)
