@@ -42,13 +42,13 @@ public class RepairableManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes rate off every part at once rather than per second.
+    /// Takes amount off every part at once rather than per second.
     /// </summary>
-    public void decayAll(float rate)
+    public void decayAll(float amount)
     {
         foreach (Repairable repairable in repairables)
         {
-            repairable.decay(rate);
+            repairable.decay(amount);
         }
     }
 }
