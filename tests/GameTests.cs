@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/jobs.md, played through the example's scenes. The engine's state is
-// static, so the tests stay in one class, which xunit runs one test at a time.
+// One test a job, played through the example's scenes. The engine's state is static, so the tests
+// stay in one class, which xunit runs one test at a time.
 public class GameTests
 {
     private static Example Game(params string[] commands)
