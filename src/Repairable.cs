@@ -43,9 +43,9 @@ public class Repairable : MonoBehaviour
         }
         GetComponent<SpriteRenderer>().sprite = newSprite;
 
-        foreach (GameObject extra in affected)
+        foreach (GameObject repairEffect in affected)
         {
-            BrokenEffect brokenEffect = extra.GetComponent<BrokenEffect>();
+            BrokenEffect brokenEffect = repairEffect.GetComponent<BrokenEffect>();
             brokenEffect.updateBreakage(repairLevel);
         }
     }
